@@ -1,0 +1,103 @@
+// Stand-in for Unity's API (UnityEngine, UnityEngine.SceneManagement): the log, JsonUtility,
+// Application, PlayerPrefs and SceneManager. The player takes up Quit and LoadScene at the end of
+// the frame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.Error.WriteLine(message);
+        }
+
+        public static void LogError(object message)
+        {
+            Console.Error.WriteLine(message);
+        }
+    }
+
+    // Public fields, as Unity's serializer writes them.
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
+
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
+    }
+
+    public static class Application
+    {
+        internal static bool quitting;
+
+        public static string persistentDataPath { get; internal set; }
+
+        public static void Quit()
+        {
+            quitting = true;
+        }
+    }
+
+    // Kept in prefs.json in the data folder, written on every change.
+    public static class PlayerPrefs
+    {
+        class Store
+        {
+            public Dictionary<string, int> ints = new Dictionary<string, int>();
+            public Dictionary<string, string> strings = new Dictionary<string, string>();
+        }
+
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        static Store store;
+        static string folder;
+
+        static string file => Path.Combine(Application.persistentDataPath, "prefs.json");
+
+        static Store prefs
+        {
+            get
+            {
+                if (folder != Application.persistentDataPath)
+                {
+                    folder = Application.persistentDataPath;
+                    store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), options) : new Store();
+                }
+                return store;
+            }
+        }
+
+        public static int GetInt(string key, int defaultValue) => prefs.ints.TryGetValue(key, out int value) ? value : defaultValue;
+
+        public static string GetString(string key, string defaultValue) => prefs.strings.TryGetValue(key, out string value) ? value : defaultValue;
+
+        public static void SetInt(string key, int value)
+        {
+            prefs.ints[key] = value;
+            File.WriteAllText(file, JsonSerializer.Serialize(store, options));
+        }
+
+        public static void SetString(string key, string value)
+        {
+            prefs.strings[key] = value;
+            File.WriteAllText(file, JsonSerializer.Serialize(store, options));
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        internal static int? pending;
+
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            pending = sceneBuildIndex;
+        }
+    }
+}

@@ -295,12 +295,12 @@ public partial class Player
         HashSet<GameObject> before = new HashSet<GameObject>(GameObject.all);
         EventSystem.current = new GameObject("EventSystem").AddComponent<EventSystem>();
         Dictionary<string, object> assets = scenes[scene]();
-        MonoBehaviour[] made = scripts(GameObject.all.Where(o => !before.Contains(o))).ToArray();
-        foreach (MonoBehaviour script in made)
+        GameObject[] made = GameObject.all.Where(o => !before.Contains(o)).ToArray();
+        foreach (MonoBehaviour script in made.SelectMany(o => o.components.OfType<MonoBehaviour>()))
             wire(script, assets);
-        foreach (MonoBehaviour script in made)
+        foreach (MonoBehaviour script in scripts(made))
             invoke(script, "Awake");
-        foreach (MonoBehaviour script in made)
+        foreach (MonoBehaviour script in scripts(made))
             invoke(script, "Start");
         Object.DestroyPending();
     }

@@ -724,7 +724,7 @@ public class LocalGameController : MonoBehaviour {
 	}
 
 	public void closeInnPanel() {
-		if (inning <= max_innings) {
+		if (inning <= max_innings || playerScore == aiScore) {
 			innPanel.SetActive (false);
 		} else {
 			SceneManager.LoadScene(0);

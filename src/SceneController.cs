@@ -677,7 +677,7 @@ public class SceneController : MonoBehaviour
 
 	public void closeInnPanel ()
     {
-        if (inning <= max_innings)
+        if (inning <= max_innings || playerScore == aiScore)
             innPanel.SetActive(false);
         else
             SceneManager.LoadScene(0);

@@ -987,7 +987,7 @@ public class LocalGameController : MonoBehaviour {
 		} else {
 			f = File.Create (path);
 		}
-		localSaveGame lsg = new localSaveGame (inn, startInn, inning, max_innings, playerScore, bases, aiScore, currAiScore, currPScore, playerStats, aiStats, pScores, aiScores, strikes, outs, numbers, playerHand, numbers2, aiHand, pcolor, acolor, game_state, bat, p1Name, p2Name, plMove, plMoves, basesRun, hit, oppMv, oppMoves);
+		localSaveGame lsg = new localSaveGame (inn, startInn, inning, max_innings, playerScore, bases, aiScore, currPScore, currAiScore, playerStats, aiStats, pScores, aiScores, strikes, outs, numbers, playerHand, numbers2, aiHand, pcolor, acolor, game_state, bat, p1Name, p2Name, plMove, plMoves, basesRun, hit, oppMv, oppMoves);
 		
 		BinaryFormatter b = new BinaryFormatter ();
 		b.Serialize (f, lsg);

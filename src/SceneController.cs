@@ -908,7 +908,7 @@ public class SceneController : MonoBehaviour
             fileStream = File.Create(file);
         }
         
-        saveGame save = new saveGame (inn, startInn, inning, max_innings, playerScore, bases, aiScore, currAiScore, currPScore, playerStats, aiStats, pScores, aiScores, strikes, outs, 
+        saveGame save = new saveGame (inn, startInn, inning, max_innings, playerScore, bases, aiScore, currPScore, currAiScore, playerStats, aiStats, pScores, aiScores, strikes, outs, 
         numbers, playerHand, numbers2, aiHand, pcolor, acolor, game_state, bat);
         BinaryFormatter bf = new BinaryFormatter();
         bf.Serialize(fileStream, save);

@@ -46,6 +46,7 @@ public class MenuController : MonoBehaviour
     /// </summary>
     public void singleOrLocal(int mode) {
         gameMode = mode;
+        loadButton.SetActive(false);
         if (mode == 0) {
             singleButton.SetActive(false);
             localButton.SetActive(true);

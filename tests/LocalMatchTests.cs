@@ -1,0 +1,115 @@
+using System.IO;
+using System.Linq;
+using UnityEngine.UI;
+using Xunit;
+
+// Scene 4, the hot-seat match for two.
+public class LocalMatchTests
+{
+    static readonly string[] pitch = { "click showHand", "drag hand/0 plPanel", "click nextPlayer" };
+    static readonly string[] run = { "click showHand", "drag hand/0 hitzone1", "drag hand/0 hitzone1", "drag hand/0 hitzone1", "drag hand/0 hitzone1", "click nextPlayerHit" };
+
+    // Player 1 holds Center cards, player 2 Middle Row cards: every pair is a hit.
+    static Play start()
+    {
+        Play p = new Play();
+        p.Decks(Play.Repeat(4), Play.Repeat(29));
+        p.Do("scene 4", "select pList 1", "select aiList 2", "click closeSetupPanel");
+        return p;
+    }
+
+    [Fact]
+    public void J9_Setup_NamesStandOnTheScoreboardAndAreRemembered()
+    {
+        Play p = new Play();
+        p.Do("scene 4", "type P1NameField Ann", "type P2NameField Bob", "select innDropdown 2", "click closeSetupPanel");
+        Assert.Equal("X", p.Text("piScores3"));
+        Assert.Equal("X", p.Text("ainScores8"));
+        Assert.Equal("Ann", p.Text("innName1"));
+        Assert.Equal("Bob", p.Text("innName2"));
+        p.Restart();
+        p.Do("scene 4");
+        Assert.Contains("P1NameField input=\"Ann\"", p.Do("show"));
+        Assert.Equal(2, p.Get("innDropdown").GetComponent<Dropdown>().value);
+    }
+
+    [Fact]
+    public void J10_AtBat_EachPlayerPicksFromTheirOwnHand()
+    {
+        Play p = start();
+        Assert.False(p.On("hand"));
+        p.Do("click showHand");
+        Assert.Equal(Enumerable.Repeat(4, 7), p.Cards("hand"));
+        p.Do("drag hand/0 plPanel", "click nextPlayer");
+        Assert.False(p.On("hand"));
+        p.Do("click showHand");
+        Assert.Equal(Enumerable.Repeat(29, 7), p.Cards("hand"));
+        p.Do("drag hand/0 plPanel", "click nextPlayer");
+        Assert.Equal("Hit!", p.Text("result"));
+        Assert.Equal(new[] { 4 }, p.Cards("panel"));
+    }
+
+    [Fact]
+    public void J11_BaseRunning_TheSecondPressResolvesTheRun()
+    {
+        Play p = start();
+        p.Do(pitch);
+        p.Do(pitch);
+        p.Do("click newTurn");
+        p.Do(run);
+        Assert.Equal(new[] { 4, 4, 4, 4 }, p.Cards("hitzone2"));
+        p.Do(run);
+        Assert.Equal("Home Run!", p.Text("hittext"));
+        p.Do("click newBatter");
+        Assert.Contains("Score: 1 - 0", p.Text("status"));
+    }
+
+    [Fact]
+    public void J12_Innings_TheLastOutEndsTheMatchWithTheNames()
+    {
+        // Bottom of the last inning, two strikes and two outs, player 1 leads 1-0.
+        Play p = new Play();
+        int[] centres = Enumerable.Repeat(4, 14).ToArray(), corners = new int[14];
+        p.Save("localsavegame.dat", new localSaveGame(false, true, 1, 1, 1, "000".ToCharArray(), 0, 0, 0, new int[5], new int[5],
+            new int[9], new int[9], 2, 2, centres, centres.Take(7).ToArray(), corners, corners.Take(7).ToArray(), 1, 1, 0, true,
+            "Ann", "Bob", 0, new int[4], 0, false, 0, new int[4]));
+        p.Do("click startGame", "click singleOrLocal 1", "click newOrLoad 1");
+        p.Do(pitch);
+        p.Do(pitch);
+        Assert.Equal("Strikeout!", p.Text("hittext"));
+        p.Do("click newBatter");
+        Assert.Equal("Player Wins!", p.Text("innText"));
+        Assert.Equal("Exit", p.Text("innButton/Text"));
+        Assert.StartsWith("Ann: \n\nStrikeouts: 1", p.Text("plStatText"));
+        Assert.StartsWith("Bob: ", p.Text("aiStatText"));
+        p.Do("click closeInnPanel");
+        Assert.NotNull(p.Get("menu"));
+    }
+
+    // What is on the table: the zones on screen with their cards, the results and the buttons.
+    static string table(Play p)
+    {
+        return string.Join("; ", "plPanel panel hitzone1 hitzone2 result hittext button button2 next hitcontinue".Split(' ').Select(name =>
+            name + (p.On(name) ? " " + string.Join(",", p.Cards(name)) + " " + p.Get(name).GetComponent<Text>()?.text : " off")));
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    public void J13_LeaveAndResume_RestoresEachStep(int state)
+    {
+        Play p = start();
+        string[][] steps = { pitch, pitch, new[] { "click newTurn" }, run, run };
+        foreach (string[] step in steps.Take(state))
+            p.Do(step);
+        string before = table(p);
+        p.Do("click openMenuPanel", "click closeMenuPanel true");
+        Assert.True(File.Exists(Path.Combine(p.data, "localsavegame.dat")));
+        p.Do("click startGame", "click singleOrLocal 1", "click newOrLoad 1");
+        Assert.Equal(before, table(p));
+    }
+}

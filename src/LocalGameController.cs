@@ -1190,7 +1190,7 @@ public class LocalGameController : MonoBehaviour {
 		updateScore ();
 		updateBaseImage ();
 
-		if (game_state > 0 && game_state < 4 || game_state > 4) {
+		if (game_state == 1 || game_state == 4) {
 			this.interrupted = true;
 		}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine.UI;
@@ -100,16 +101,29 @@ public class LocalMatchTests
     [InlineData(3)]
     [InlineData(4)]
     [InlineData(5)]
-    public void J13_LeaveAndResume_RestoresEachStep(int state)
+    public void J13_LeaveAndResume_RestoresEachStepAndGoesOn(int state)
     {
+        string[][] steps = { pitch, pitch, new[] { "click newTurn" }, run, run, new[] { "click newBatter" } };
         Play p = start();
-        string[][] steps = { pitch, pitch, new[] { "click newTurn" }, run, run };
+        List<string> straight = new List<string>();
+        foreach (string[] step in steps)
+        {
+            straight.Add(table(p));
+            p.Do(step);
+        }
+        straight.Add(table(p));
+
+        p = start();
         foreach (string[] step in steps.Take(state))
             p.Do(step);
-        string before = table(p);
         p.Do("click openMenuPanel", "click closeMenuPanel true");
         Assert.True(File.Exists(Path.Combine(p.data, "localsavegame.dat")));
         p.Do("click startGame", "click singleOrLocal 1", "click newOrLoad 1");
-        Assert.Equal(before, table(p));
+        for (int i = state; i < steps.Length; i++)
+        {
+            Assert.Equal(straight[i], table(p));
+            p.Do(steps[i]);
+        }
+        Assert.Equal(straight.Last(), table(p));
     }
 }

@@ -460,6 +460,11 @@ public class DeckBuilderController : MonoBehaviour
                 tempDeck = deckList.transform.GetChild(1).gameObject;
             }
             deckpanel.transform.parent = null;
+            // The panels after it move up one place too, so their positions follow the names.
+            for (int i = 0; i < deckList.transform.childCount; i++)
+            {
+                deckList.transform.GetChild(i).GetComponent<CardID>().setCardID(i);
+            }
         }
         else
         {

@@ -106,6 +106,19 @@ public class DeckBuilderTests
     }
 
     [Fact]
+    public void DeletingADeckKeepsTheOthersInPlace()
+    {
+        Play p = new Play();
+        p.Decks(Play.Repeat(4), Play.Repeat(5), Play.Repeat(6));
+        p.Do("scene 2", "click deleteDeck on deckList/0/deleteButton", "click editDeck on deckList/0/editButton");
+        Assert.Equal("Middle Right x14", p.Text("deckPanel/0/Text"));
+        p.Do("click exitDeckBuilder", "click deleteDeck on deckList/0/deleteButton");
+        p.Restart();
+        p.Do("scene 2");
+        Assert.Equal(new[] { "New Deck2" }, decks(p));
+    }
+
+    [Fact]
     public void J17_ExportAndImport()
     {
         Play p = new Play();

@@ -43,7 +43,7 @@ namespace UnityEngine
         }
     }
 
-    // Kept in prefs.json in the data folder, written on every change.
+    // Kept in prefs.json in the data folder: read on every call, written on every change.
     public static class PlayerPrefs
     {
         class Store
@@ -53,38 +53,32 @@ namespace UnityEngine
         }
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-        static Store store;
-        static string folder;
 
         static string file => Path.Combine(Application.persistentDataPath, "prefs.json");
 
-        static Store prefs
+        static Store load() => File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), options) : new Store();
+
+        static void save(Store prefs)
         {
-            get
-            {
-                if (folder != Application.persistentDataPath)
-                {
-                    folder = Application.persistentDataPath;
-                    store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), options) : new Store();
-                }
-                return store;
-            }
+            File.WriteAllText(file, JsonSerializer.Serialize(prefs, options));
         }
 
-        public static int GetInt(string key, int defaultValue) => prefs.ints.TryGetValue(key, out int value) ? value : defaultValue;
+        public static int GetInt(string key, int defaultValue) => load().ints.TryGetValue(key, out int value) ? value : defaultValue;
 
-        public static string GetString(string key, string defaultValue) => prefs.strings.TryGetValue(key, out string value) ? value : defaultValue;
+        public static string GetString(string key, string defaultValue) => load().strings.TryGetValue(key, out string value) ? value : defaultValue;
 
         public static void SetInt(string key, int value)
         {
+            Store prefs = load();
             prefs.ints[key] = value;
-            File.WriteAllText(file, JsonSerializer.Serialize(store, options));
+            save(prefs);
         }
 
         public static void SetString(string key, string value)
         {
+            Store prefs = load();
             prefs.strings[key] = value;
-            File.WriteAllText(file, JsonSerializer.Serialize(store, options));
+            save(prefs);
         }
     }
 }

@@ -38,12 +38,11 @@ public partial class Player
     readonly StringBuilder output = new StringBuilder();
     public bool quit;
 
-    // A fresh start, as a new run of the player: nothing of an earlier one is left.
+    // A fresh start, as a new run of the player: with nothing kept, loading scene 0 leaves nothing
+    // of an earlier run.
     public Player(string dataFolder)
     {
-        foreach (GameObject obj in GameObject.all.ToArray())
-            if (obj != null)
-                obj.DestroyNow();
+        Object.kept.Clear();
         Object.pendingDestroy.Clear();
         GUI.labels.Clear();
         SceneManager.pending = null;

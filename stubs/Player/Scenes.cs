@@ -74,7 +74,7 @@ public partial class Player
 
     // Each serialized field takes the asset or the scene object of its name; an array field takes
     // the objects named after it with an index (piScores0, piScores1, ...).
-    static void wire(MonoBehaviour script, Dictionary<string, object> assets)
+    void wire(MonoBehaviour script, Dictionary<string, object> assets)
     {
         foreach (FieldInfo field in script.GetType().GetFields(members))
         {
@@ -86,22 +86,20 @@ public partial class Player
         }
     }
 
-    static object named(string name, Type type)
+    object named(string name, Type type)
     {
         if (type == typeof(GameObject[]))
         {
             List<GameObject> items = new List<GameObject>();
-            for (GameObject obj; (obj = byName(name + items.Count)) != null;)
+            for (GameObject obj; (obj = Find(name + items.Count)) != null;)
                 items.Add(obj);
             return items.Count > 0 ? items.ToArray() : null;
         }
-        GameObject found = byName(name);
+        GameObject found = Find(name);
         if (found == null)
             return null;
         return type == typeof(GameObject) ? found : found.GetComponent(type);
     }
-
-    static GameObject byName(string name) => GameObject.all.FirstOrDefault(o => o.name == name);
 
     // result and hittext, the confirm button and the three that start off.
     static void playButtons(GameObject canvas)
@@ -189,9 +187,11 @@ public partial class Player
         make(tempDeck, "deleteButton");
         make(canvas, "newButton", false);
         make(canvas, "importDeckButton", false);
+        GameObject page = null;
         for (int id = 0; id < 47; id++)
         {
-            GameObject page = id % 16 == 0 ? make(canvas, "cardLists" + id / 16, false) : byName("cardLists" + id / 16);
+            if (id % 16 == 0)
+                page = make(canvas, "cardLists" + id / 16, false);
             GameObject c = make(page, "card" + id, true, typeof(Image), typeof(CardID), typeof(CardButton));
             c.GetComponent<Image>().sprite = sprite(cards[id]);
             c.GetComponent<CardID>().cardID = id;

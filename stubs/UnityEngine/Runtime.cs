@@ -52,15 +52,13 @@ namespace UnityEngine
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-
         static string file => Path.Combine(Application.persistentDataPath, "prefs.json");
 
-        static Store load() => File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), options) : new Store();
+        static Store load() => File.Exists(file) ? JsonUtility.FromJson<Store>(File.ReadAllText(file)) : new Store();
 
         static void save(Store prefs)
         {
-            File.WriteAllText(file, JsonSerializer.Serialize(prefs, options));
+            File.WriteAllText(file, JsonUtility.ToJson(prefs));
         }
 
         public static int GetInt(string key, int defaultValue) => load().ints.TryGetValue(key, out int value) ? value : defaultValue;

@@ -661,6 +661,7 @@ public class DeckBuilderController : MonoBehaviour
     public void openImportMenu()
     {
         imExMenu.SetActive(true);
+        deckCodeField.SetActive(true);
         impButton.SetActive(true);
     }
     

@@ -140,6 +140,8 @@ public class DeckBuilderTests
         p.Do("scene 2", "click openImportMenu", "type deckCodeField " + code, "click importDeck");
         Assert.True(p.On("errorText"));
         Assert.Equal("Failed to import deck, the deck code is invalid.", p.Text("errorText"));
+        p.Do("click closeImExMenu", "click openImportMenu", "type deckCodeField " + Play.Repeat(4), "click importDeck");
+        Assert.Equal("Center x14", p.Text("deckPanel/0/Text"));
     }
 
     [Fact]

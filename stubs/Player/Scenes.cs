@@ -146,7 +146,7 @@ public partial class Player
         Sprite[] bases = baseImages();
         make(canvas, "field", false, typeof(Image)).GetComponent<Image>().sprite = bases[0];
         text(canvas, "status");
-        text(canvas, "innMarker");
+        text(canvas, "innMarker", "^1st");
         card(zone(canvas, "hand", 7, !local), "originalCard", true, handCard);
         zone(canvas, "plPanel", 1);
         GameObject panel = make(canvas, "panel", false);
@@ -226,8 +226,8 @@ public partial class Player
         make(make(canvas, "innPanel"), "innButton");
         Sprite[] bases = baseImages();
         make(canvas, "field", false, typeof(Image)).GetComponent<Image>().sprite = bases[0];
-        text(canvas, "status");
-        text(canvas, "innMarker");
+        text(canvas, "status", "Score: 0 - 0\nStrikes: 0\nOuts: 0");
+        text(canvas, "innMarker", "^1st");
         for (int i = 1; i <= 2; i++)
         {
             GameObject panel = make(canvas, "tutPanel" + i, false);

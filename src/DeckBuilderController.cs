@@ -324,6 +324,10 @@ public class DeckBuilderController : MonoBehaviour
                         {
                             cardCounts[j] = cardCounts[j + 1];
                         }
+                        // The slot past the shifted entries is free again, for the next new card.
+                        uniqueIDs[num_unique] = 0;
+                        deckCards[num_unique] = null;
+                        cardCounts[num_unique] = 0;
                         // Removing the first entry means the template object is about to be
                         // destroyed. The next child then takes over as the template that later
                         // entries are cloned from.

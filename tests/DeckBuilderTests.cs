@@ -60,6 +60,14 @@ public class DeckBuilderTests
     }
 
     [Fact]
+    public void RemovingACardsLastCopyFreesItsPlace()
+    {
+        Play p = new Play();
+        p.Do("scene 2", "click newDeck", "click addCard 4", "click addCard 5", "click addCard 5", "click removeCard on deckPanel/0", "click addCard 6", "click addCard 6");
+        Assert.Equal("Bottom Left x2", p.Text("deckPanel/1/Text"));
+    }
+
+    [Fact]
     public void HeatMapAlphaFollowsTheCounts()
     {
         Play p = new Play();

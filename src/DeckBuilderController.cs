@@ -75,6 +75,7 @@ public class DeckBuilderController : MonoBehaviour
     private int deck_size;
     private bool editing;
     private bool editing_new = true;
+    private int editPos;
     private string deckName = "New Deck";
     private int num_decks;
     private string[] deckNameList = new string[20];
@@ -434,7 +435,8 @@ public class DeckBuilderController : MonoBehaviour
         GameObject deckpanel = EventSystem.current.currentSelectedGameObject.transform.parent.gameObject;
         // Deck panels store their list position in CardID, and that position is used to look up
         // the deck's name.
-        deckName = deckNameList[deckpanel.GetComponent<CardID>().cardID];
+        editPos = deckpanel.GetComponent<CardID>().cardID;
+        deckName = deckNameList[editPos];
         tempCard.SetActive(true);
         loadDeck(deckName);
         updateCountText();
@@ -578,7 +580,28 @@ public class DeckBuilderController : MonoBehaviour
             }
             else
             {
+                // The edited deck keeps its place in the list, under the name and validity it has
+                // now: its old file goes, and its entry in the valid list follows it.
+                File.Delete(Application.persistentDataPath + "/" + deckNameList[editPos] + ".dat");
+                int validPos = Array.IndexOf(validNameList, deckNameList[editPos], 0, num_valid);
+                deckName = deckName.Replace(" (Not valid)", "") + (validDeck ? "" : " (Not valid)");
+                if (validDeck && validPos < 0)
+                {
+                    validPos = num_valid;
+                    num_valid++;
+                }
+                if (validDeck)
+                {
+                    validNameList[validPos] = string.Copy(deckName);
+                }
+                else if (validPos > -1)
+                {
+                    num_valid--;
+                    Array.Copy(validNameList, validPos + 1, validNameList, validPos, num_valid - validPos);
+                }
                 saveDeck();
+                deckNameList[editPos] = string.Copy(deckName);
+                deckList.transform.GetChild(editPos).GetChild(0).GetComponent<Text>().text = deckName;
             }
             // The list holds at most 20 decks, the size of deckNameList and validNameList. The new
             // and import buttons are only shown again while there is room.

@@ -65,13 +65,15 @@ public class LocalMatchTests
         Assert.Contains("Score: 1 - 0", p.Text("status"));
     }
 
-    [Fact]
-    public void J12_Innings_TheLastOutEndsTheMatchWithTheNames()
+    [Theory]
+    [InlineData(1, "Player Wins!", "Exit", true)]
+    [InlineData(0, "Top of the 2nd", "Next", false)]
+    public void J12_Innings_TheLastOutEndsTheMatchWithTheNamesAndATiePlaysOn(int score, string text, string button, bool toMenu)
     {
-        // Bottom of the last inning, two strikes and two outs, player 1 leads 1-0.
+        // Bottom of the last inning, two strikes and two outs, player 1 leads 1-0 or it is tied.
         Play p = new Play();
         int[] centres = Enumerable.Repeat(4, 14).ToArray(), corners = new int[14];
-        p.Save("localsavegame.dat", new localSaveGame(false, true, 1, 1, 1, "000".ToCharArray(), 0, 0, 0, new int[5], new int[5],
+        p.Save("localsavegame.dat", new localSaveGame(false, true, 1, 1, score, "000".ToCharArray(), 0, 0, 0, new int[5], new int[5],
             new int[9], new int[9], 2, 2, centres, centres.Take(7).ToArray(), corners, corners.Take(7).ToArray(), 1, 1, 0, true,
             "Ann", "Bob", 0, new int[4], 0, false, 0, new int[4]));
         p.Do("click startGame", "click singleOrLocal 1", "click newOrLoad 1");
@@ -79,12 +81,12 @@ public class LocalMatchTests
         p.Do(pitch);
         Assert.Equal("Strikeout!", p.Text("hittext"));
         p.Do("click newBatter");
-        Assert.Equal("Player Wins!", p.Text("innText"));
-        Assert.Equal("Exit", p.Text("innButton/Text"));
+        Assert.Equal(text, p.Text("innText"));
+        Assert.Equal(button, p.Text("innButton/Text"));
         Assert.StartsWith("Ann: \n\nStrikeouts: 1", p.Text("plStatText"));
         Assert.StartsWith("Bob: ", p.Text("aiStatText"));
         p.Do("click closeInnPanel");
-        Assert.NotNull(p.Get("menu"));
+        Assert.Equal(toMenu, p.Get("menu") != null);
     }
 
     // What is on the table: the zones on screen with their cards, the results and the buttons.

@@ -57,6 +57,7 @@ public class LocalGameController : MonoBehaviour {
 
     //For player control of startInnig batter that inn
 	int prev_color = 0;
+	int prev_acolor = 0;
 	int pcolor, acolor;
     bool startInn = true;
 
@@ -857,6 +858,7 @@ public class LocalGameController : MonoBehaviour {
         pColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonUnselect, new Rect(0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2(0, 0));
 
         prev_color = color;
+        pColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonSelect, new Rect(0, 0, buttonSelect.width, buttonSelect.height), new Vector2(0, 0));
 		pcolor = color;
         
 		PlayerPrefs.SetInt ("Player Color", pcolor);
@@ -865,9 +867,9 @@ public class LocalGameController : MonoBehaviour {
 
 	//following methods update misc. selection fields 
 	public void setAIColor (int color) {
-		aColorButtons [prev_color].GetComponent<Image> ().sprite = Sprite.Create (buttonUnselect, new Rect (0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2 (0, 0));
-		prev_color = color;
-		aColorButtons [prev_color].GetComponent<Image> ().sprite = Sprite.Create (buttonSelect, new Rect (0, 0, buttonSelect.width, buttonSelect.height), new Vector2 (0, 0));
+		aColorButtons [prev_acolor].GetComponent<Image> ().sprite = Sprite.Create (buttonUnselect, new Rect (0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2 (0, 0));
+		prev_acolor = color;
+		aColorButtons [prev_acolor].GetComponent<Image> ().sprite = Sprite.Create (buttonSelect, new Rect (0, 0, buttonSelect.width, buttonSelect.height), new Vector2 (0, 0));
 		acolor = color;
 		PlayerPrefs.SetInt ("AI Color", acolor);
 		Debug.Log (acolor);

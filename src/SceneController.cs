@@ -143,6 +143,7 @@ public class SceneController : MonoBehaviour
     int[] aiHand;
 
     int prev_color;
+    int prev_acolor;
 	int pcolor;
 	int acolor;
 
@@ -784,16 +785,17 @@ public class SceneController : MonoBehaviour
         pColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonUnselect, new Rect(0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2(0, 0));
         
         prev_color = color;
+        pColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonSelect, new Rect(0, 0, buttonSelect.width, buttonSelect.height), new Vector2(0, 0));
         pcolor = color;
         PlayerPrefs.SetInt("Player Color", pcolor);
     }
 
     public void setAIColor(int color)
     {
-        aColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonUnselect, new Rect(0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2(0, 0));
+        aColorButtons[prev_acolor].GetComponent<Image>().sprite = Sprite.Create(buttonUnselect, new Rect(0, 0, buttonUnselect.width, buttonUnselect.height), new Vector2(0, 0));
 
-        prev_color = color;
-        aColorButtons[prev_color].GetComponent<Image>().sprite = Sprite.Create(buttonSelect, new Rect(0, 0, buttonSelect.width, buttonSelect.height), new Vector2(0, 0));
+        prev_acolor = color;
+        aColorButtons[prev_acolor].GetComponent<Image>().sprite = Sprite.Create(buttonSelect, new Rect(0, 0, buttonSelect.width, buttonSelect.height), new Vector2(0, 0));
         acolor = color;
         PlayerPrefs.SetInt("AI Color", acolor);
     }

@@ -299,10 +299,9 @@ public class LocalGameController : MonoBehaviour {
 				copy = Instantiate (hand.transform.GetChild (0).gameObject);
 				copy.GetComponent<Image>().sprite = Sprite.Create (textures [plMove], new Rect (0, 0, textures [plMove].width, textures [plMove].height), new Vector2 (0, 0));
 				copy.GetComponent<CardID>().setCardID(plMove);
-				copy.GetComponent<SpriteRecolor> ().UpdateTexture (acolor);
 				copy.transform.SetParent (panel.transform);
 				copy.transform.localScale = originalCard.transform.localScale;
-				if (startInn) {
+				if (inn == startInn) {
 					copy.GetComponent<SpriteRecolor> ().UpdateTexture (pcolor);
 				} else {
 					copy.GetComponent<SpriteRecolor> ().UpdateTexture (acolor);
@@ -437,7 +436,7 @@ public class LocalGameController : MonoBehaviour {
                     t.GetComponent<Image>().sprite = Sprite.Create (textures [plMoves[j]], new Rect (0, 0, textures [plMoves[j]].width, textures [plMoves[j]].height), new Vector2 (0, 0));
                     t.GetComponent<CardID>().setCardID(plMoves[j]);
                     t.transform.localScale = originalCard.transform.localScale;
-                    if (startInn) {
+                    if (inn == startInn) {
                         t.GetComponent<SpriteRecolor>().UpdateTexture(pcolor);
                     }
                     else {
@@ -1102,7 +1101,7 @@ public class LocalGameController : MonoBehaviour {
 			copy = Instantiate (hand.transform.GetChild (0).gameObject);
 			copy.GetComponent<Image> ().sprite = Sprite.Create (textures [plMove], new Rect (0, 0, textures [plMove].width, textures [plMove].height), new Vector2 (0, 0));
 			copy.GetComponent<CardID> ().setCardID (plMove);
-			if (startInn) {
+			if (inn == startInn) {
 				copy.GetComponent<SpriteRecolor> ().UpdateTexture (pcolor);
 			} else {
 				copy.GetComponent<SpriteRecolor> ().UpdateTexture (acolor);
@@ -1117,7 +1116,7 @@ public class LocalGameController : MonoBehaviour {
 			copy.transform.SetParent (plPanel.transform);
 			copy.transform.localScale = originalCard.transform.localScale;
 			
-            if (startInn) {
+            if (inn == startInn) {
 				copy.GetComponent<SpriteRecolor> ().UpdateTexture (acolor);
 			} else {
 				copy.GetComponent<SpriteRecolor> ().UpdateTexture (pcolor);

@@ -298,7 +298,7 @@ public class SceneController : MonoBehaviour
                 card.GetComponent<CardID>().setCardID(aiHand[0]);
                 card.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
 
-                interrupted = true;
+                interrupted = false;
             }
 
             hit = isHit(num1, num2);

@@ -401,10 +401,11 @@ public class DeckBuilderController : MonoBehaviour
         int numchildren = deckPanel.transform.childCount;
         deckNameField.text = "Deck Name";
         heatMapImage.GetComponent<Image>().sprite = Sprite.Create(heatMapTexture, new Rect(0, 0, heatMapTexture.width, heatMapTexture.height), new Vector2(0, 0));
-        // GetChild(1) is detached on every pass, so all children except the template at index 0
-        // are removed.
+        // GetChild(1) is destroyed and detached on every pass, so all children except the template
+        // at index 0 are removed.
         for (int i = 1; i < numchildren; i++)
         {
+            Destroy(deckPanel.transform.GetChild(1).gameObject);
             deckPanel.transform.GetChild(1).transform.parent = null;
         }
 

@@ -499,6 +499,9 @@ public class DeckBuilderController : MonoBehaviour
         }
 
         num_decks--;
+        // There is room for another deck again.
+        newButton.SetActive(true);
+        importDeckButton.SetActive(true);
         File.Delete(path);
         saveMeta();
     }

@@ -931,8 +931,15 @@ public class SceneController : MonoBehaviour
         }
 
         BinaryFormatter bf = new BinaryFormatter();
-        saveGame save = (saveGame) bf.Deserialize(fileStream);
-        fileStream.Close();
+        saveGame save;
+        try
+        {
+            save = (saveGame) bf.Deserialize(fileStream);
+        }
+        finally
+        {
+            fileStream.Close();
+        }
 
         inn = save.inning;
         startInn = save.startInning;

@@ -589,13 +589,13 @@ public class DeckBuilderController : MonoBehaviour
                 File.Delete(Application.persistentDataPath + "/" + deckNameList[editPos] + ".dat");
                 int validPos = Array.IndexOf(validNameList, deckNameList[editPos], 0, num_valid);
                 deckName = deckName.Replace(" (Not valid)", "") + (validDeck ? "" : " (Not valid)");
-                if (validDeck && validPos < 0)
-                {
-                    validPos = num_valid;
-                    num_valid++;
-                }
                 if (validDeck)
                 {
+                    if (validPos < 0)
+                    {
+                        validPos = num_valid;
+                        num_valid++;
+                    }
                     validNameList[validPos] = string.Copy(deckName);
                 }
                 else if (validPos > -1)

@@ -73,8 +73,7 @@ public class LocalGameController : MonoBehaviour {
     bool interrupted;
 
 	void Start () {
-        int _load = PlayerPrefs.GetInt("Load",0);
-        if(_load == 1)
+        if(PlayerPrefs.GetInt("Load",0) == 1)
         {
             PlayerPrefs.SetInt("Load",0);
             loadTheGame();
@@ -484,8 +483,7 @@ public class LocalGameController : MonoBehaviour {
     
     //Determine what type of hit and calculate score
 	void advanceRunners(int run) {
-		int temp = run;
-		switch(temp) {
+		switch(run) {
             case 1:
                 if (bases[2].Equals('1'))
                 {

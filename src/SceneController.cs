@@ -157,8 +157,7 @@ public class SceneController : MonoBehaviour
     // Use this for initialization
     void Start () 
     {
-        int b = PlayerPrefs.GetInt("Load", 0);
-        if (b == 1)
+        if (PlayerPrefs.GetInt("Load", 0) == 1)
         {
             PlayerPrefs.SetInt("Load", 0);
             loadTheGame();
@@ -244,7 +243,7 @@ public class SceneController : MonoBehaviour
                 c = originalCard;
             else
             {
-                c = Instantiate(originalCard) as GameObject;
+                c = Instantiate(originalCard);
                 c.transform.parent = originalCard.transform.parent;
                 c.transform.localScale = originalCard.transform.localScale;
             }
@@ -256,10 +255,9 @@ public class SceneController : MonoBehaviour
         
         // Get AI Hand
         aiHand = Shuffle(numbers2);
-        c = move;
-        c.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
-        c.GetComponent<CardID>().setCardID(aiHand[0]);
-        c.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
+        move.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
+        move.GetComponent<CardID>().setCardID(aiHand[0]);
+        move.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
 
         // Update game
         updateScore();
@@ -284,7 +282,6 @@ public class SceneController : MonoBehaviour
             panel.SetActive(true);
             button.SetActive(false);
             result.SetActive(true);
-            GameObject card;
 
             int index1 = plPanel.transform.GetChild(0).GetComponent<CardID>().cardID;
             int num1 = numvals[index1];
@@ -293,10 +290,9 @@ public class SceneController : MonoBehaviour
             // Check for interruption
             if(interrupted)
             {
-                card = move;
-                card.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
-                card.GetComponent<CardID>().setCardID(aiHand[0]);
-                card.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
+                move.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
+                move.GetComponent<CardID>().setCardID(aiHand[0]);
+                move.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
 
                 interrupted = false;
             }
@@ -309,7 +305,7 @@ public class SceneController : MonoBehaviour
             List<int> newHand = new List<int>(playerHand);
             newHand.Remove(index1);
             playerHand = newHand.ToArray();
-            aiHand = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(aiHand, 1));
+            aiHand = aiHand.Skip(1).ToArray();
 
             if (hit)
             {
@@ -367,7 +363,7 @@ public class SceneController : MonoBehaviour
                     card = oppCard;
                 else
                 {
-                    card = Instantiate(oppCard) as GameObject;
+                    card = Instantiate(oppCard);
                     card.transform.parent = oppCard.transform.parent;
                     card.transform.localScale = oppCard.transform.localScale;
                 }
@@ -412,8 +408,7 @@ public class SceneController : MonoBehaviour
 
     private void advanceRunners(int run)
     {
-        int runners = run;
-        switch (runners)
+        switch (run)
         {
             case 1:
                 if(bases[2].Equals('1'))
@@ -489,11 +484,9 @@ public class SceneController : MonoBehaviour
 
     private void OnStrike()
     {
-        GameObject card;
-        card = move;
-        card.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
-        card.GetComponent<CardID>().setCardID(aiHand[0]);
-        card.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
+        move.GetComponent<Image>().sprite = Sprite.Create(textures[aiHand[0]], new Rect(0, 0, textures[aiHand[0]].width, textures[aiHand[0]].height), new Vector2(0, 0));
+        move.GetComponent<CardID>().setCardID(aiHand[0]);
+        move.GetComponent<SpriteRecolor>().UpdateTexture(acolor);
 
         panel.SetActive(false);
         result.SetActive(false);
@@ -1007,7 +1000,7 @@ public class SceneController : MonoBehaviour
                 card = originalCard;
             else
             {
-                card = Instantiate(originalCard) as GameObject;
+                card = Instantiate(originalCard);
                 card.transform.parent = originalCard.transform.parent;
                 card.transform.localScale = originalCard.transform.localScale;
             }

@@ -289,9 +289,9 @@ public class LocalGameController : MonoBehaviour {
 
 			//load ai move, loads copy of original hand card
 			GameObject copy;
-            int tPlMove = numvals[plMove];
+            int plValue = numvals[plMove];
 			oppMv = plPanel.transform.GetChild (0).GetComponent<CardID> ().cardID;
-			int paiMove = numvals[oppMv];
+			int oppValue = numvals[oppMv];
 
 			//Display the user's pitch when resuming a game at the hit stage
 			if (this.interrupted) {
@@ -310,7 +310,7 @@ public class LocalGameController : MonoBehaviour {
 
 			Debug.Log("Swing " + oppMv);
 			
-            hit = isHit(tPlMove,paiMove);
+            hit = isHit(plValue,oppValue);
 
             //remove both played cards from the hands and store remaining data
             List<int> nums = new List<int>(playerHand);          
@@ -447,12 +447,12 @@ public class LocalGameController : MonoBehaviour {
 
             while (!done && i < 4) {
                 int n = hitzone1.transform.GetChild(i).GetComponent<CardID>().cardID;
-                int opppMove = numvals[n];
+                int oppValue = numvals[n];
                 oppMoves[i] = n;
-                int paiMove = numvals[plMoves[i]];
+                int plValue = numvals[plMoves[i]];
 
 
-                if (isHit(opppMove,paiMove)) {
+                if (isHit(oppValue,plValue)) {
                     basesRun++;
                 }
                 else

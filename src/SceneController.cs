@@ -799,8 +799,8 @@ public class SceneController : MonoBehaviour
         List<string> newList = new List<string>();
         newList.Add("Standard Deck");
         
-        string pPLaceholder = PlayerPrefs.GetString("PDeck", string.Empty);
-        string aPLaceholder = PlayerPrefs.GetString("ADeck", string.Empty);
+        string pPref = PlayerPrefs.GetString("PDeck", string.Empty);
+        string aPref = PlayerPrefs.GetString("ADeck", string.Empty);
         aiList.ClearOptions();
         pList.ClearOptions();
 
@@ -827,14 +827,14 @@ public class SceneController : MonoBehaviour
         aiList.AddOptions(newList);
         pList.AddOptions(newList);
 
-        int opt = newList.IndexOf(pPLaceholder);
+        int opt = newList.IndexOf(pPref);
         int choice = PlayerPrefs.GetInt("StandardP", 0);
-        if (pPLaceholder.Length > 0 && opt > -1 & choice != 1)
+        if (pPref.Length > 0 && opt > -1 & choice != 1)
             pList.value = opt;
         
-        opt = newList.IndexOf(aPLaceholder);
+        opt = newList.IndexOf(aPref);
         choice = PlayerPrefs.GetInt("StandardA", 0);
-        if (aPLaceholder.Length > 0 && opt > -1 & choice != 1)
+        if (aPref.Length > 0 && opt > -1 & choice != 1)
             aiList.value = opt;
     }
 

@@ -15,7 +15,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J14_DeckList_ListsTheSavedDecks()
+    public void DeckList_ListsTheSavedDecks()
     {
         Play p = new Play();
         p.Do("scene 2");
@@ -39,7 +39,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J15_BuildADeck_CountsAndSavesIt()
+    public void BuildADeck_CountsAndSavesIt()
     {
         Play p = new Play();
         p.Do("scene 2", "click newDeck", "click nextPage");
@@ -97,7 +97,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J16_EditAndDelete()
+    public void EditAndDelete()
     {
         Play p = new Play();
         p.Decks(Play.Repeat(4));
@@ -134,7 +134,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J17_ExportAndImport()
+    public void ExportAndImport()
     {
         Play p = new Play();
         p.Do("scene 2", "click openImportMenu", "type deckCodeField 0123456789:;<=", "click importDeck");
@@ -160,7 +160,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J18_Tutorial_WalksItsTextsAndStaysClosed()
+    public void Tutorial_WalksItsTextsAndStaysClosed()
     {
         Play p = new Play();
         p.Do("scene 2");
@@ -175,7 +175,7 @@ public class DeckBuilderTests
     }
 
     [Fact]
-    public void J19_Preview_ShowsTheHoveredCard()
+    public void Preview_ShowsTheHoveredCard()
     {
         Play p = new Play();
         p.Do("scene 2", "click newDeck", "hover cardLists0/card5");

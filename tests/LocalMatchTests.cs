@@ -20,7 +20,7 @@ public class LocalMatchTests
     }
 
     [Fact]
-    public void J9_Setup_NamesStandOnTheScoreboardAndAreRemembered()
+    public void Setup_NamesStandOnTheScoreboardAndAreRemembered()
     {
         Play p = new Play();
         p.Do("scene 4", "type P1NameField Ann", "type P2NameField Bob", "select innDropdown 2", "click closeSetupPanel");
@@ -35,7 +35,7 @@ public class LocalMatchTests
     }
 
     [Fact]
-    public void J10_AtBat_EachPlayerPicksFromTheirOwnHand()
+    public void AtBat_EachPlayerPicksFromTheirOwnHand()
     {
         Play p = start();
         Assert.False(p.On("hand"));
@@ -51,7 +51,7 @@ public class LocalMatchTests
     }
 
     [Fact]
-    public void J11_BaseRunning_TheSecondPressResolvesTheRun()
+    public void BaseRunning_TheSecondPressResolvesTheRun()
     {
         Play p = start();
         p.Do(pitch);
@@ -68,7 +68,7 @@ public class LocalMatchTests
     [Theory]
     [InlineData(1, "Player Wins!", "Exit", true)]
     [InlineData(0, "Top of the 2nd", "Next", false)]
-    public void J12_Innings_TheLastOutEndsTheMatchWithTheNamesAndATiePlaysOn(int score, string text, string button, bool toMenu)
+    public void Innings_TheLastOutEndsTheMatchWithTheNamesAndATiePlaysOn(int score, string text, string button, bool toMenu)
     {
         // Bottom of the last inning, two strikes and two outs, player 1 leads 1-0 or it is tied.
         Play p = new Play();
@@ -103,7 +103,7 @@ public class LocalMatchTests
     [InlineData(3)]
     [InlineData(4)]
     [InlineData(5)]
-    public void J13_LeaveAndResume_RestoresEachStepAndGoesOn(int state)
+    public void LeaveAndResume_RestoresEachStepAndGoesOn(int state)
     {
         string[][] steps = { pitch, pitch, new[] { "click newTurn" }, run, run, new[] { "click newBatter" } };
         Play p = start();

@@ -13,7 +13,7 @@ public class MatchTests
     static string[] drags(string zone, int count) => Enumerable.Repeat("drag hand/0 " + zone, count).ToArray();
 
     [Fact]
-    public void J4_Setup_RestoresTheChoicesAndDealsTheChosenDeckInThePlayersColour()
+    public void Setup_RestoresTheChoicesAndDealsTheChosenDeckInThePlayersColour()
     {
         Play p = new Play();
         p.Decks(Play.Repeat(4));
@@ -38,7 +38,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J5_AtBat_ThreeMissesAreAStrikeout()
+    public void AtBat_ThreeMissesAreAStrikeout()
     {
         Play p = new Play();
         p.Decks(Play.Repeat(4), Play.Repeat(0));
@@ -72,7 +72,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J6_BaseRunning_FourWinningPairsAreAHomeRun()
+    public void BaseRunning_FourWinningPairsAreAHomeRun()
     {
         Play p = new Play();
         p.Decks(Play.Repeat(4));
@@ -114,7 +114,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J7_Innings_ThirdOutOpensTheInningPanel()
+    public void Innings_ThirdOutOpensTheInningPanel()
     {
         Play p = new Play();
         p.LoadSingle(centres, new[] { 0, 0, 0, 0, 0 }, pitching: false, outs: 2, score: 3);
@@ -147,7 +147,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void J8_LeaveAndResume_RestoresTheMatch()
+    public void LeaveAndResume_RestoresTheMatch()
     {
         Play p = new Play();
         p.Do("scene 1", "click closeSetupPanel", "click openMenuPanel", "click closeMenuPanel false");

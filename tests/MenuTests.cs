@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void J1_ChooseMode_ShowsLoadOnlyForAModeWithASave()
+    public void ChooseMode_ShowsLoadOnlyForAModeWithASave()
     {
         Play p = new Play();
         p.Do("click startGame", "click singleOrLocal 0");
@@ -31,7 +31,7 @@ public class MenuTests
     [Theory]
     [InlineData(0, typeof(SceneController))]
     [InlineData(1, typeof(LocalGameController))]
-    public void J2_NewMatch_LoadsTheModesScene(int mode, Type controller)
+    public void NewMatch_LoadsTheModesScene(int mode, Type controller)
     {
         Play p = new Play();
         p.Do("click startGame", "click singleOrLocal " + mode, "click newOrLoad 0");
@@ -41,7 +41,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_Quit_EndsThePlayer()
+    public void Quit_EndsThePlayer()
     {
         Play p = new Play();
         p.Do("click Quit");

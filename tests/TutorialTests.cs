@@ -8,7 +8,7 @@ using Xunit;
 public class TutorialTests
 {
     [Fact]
-    public void J20_Tutorial_WalksAnAtBatAndADouble()
+    public void Tutorial_WalksAnAtBatAndADouble()
     {
         Play p = new Play();
         p.Do("scene 3", "click closeInnPanel");
@@ -34,7 +34,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void J21_PlayerInfo_OneInstanceDrawsSavesAndLoads()
+    public void PlayerInfo_OneInstanceDrawsSavesAndLoads()
     {
         Play p = new Play();
         p.Do("scene 3", "click Save");
